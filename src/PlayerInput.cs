@@ -440,7 +440,7 @@ public class PlayerInput : MonoBehaviour {
 		}
 	}
 
-	void OnTriggerEnter2D (Collider2D coll) {
+	public void OnTriggerEnter2D (Collider2D coll) {
 		
 		if(!dead){
 			if(!Transitioning){
