@@ -27,6 +27,7 @@ namespace UnityEngine
 		class Timer
 		{
 			public double due;
+			public bool unscaled;
 			public Object owner;
 			public Action action;
 		}
@@ -126,7 +127,7 @@ namespace UnityEngine
 			Resume(r => r.frame < frameCount && (r.wait == null || (r.wait is WaitForSeconds && Time.gameTime >= r.until)));
 			foreach (Timer t in timers.ToArray())
 			{
-				if (t.due > Time.gameTime || !timers.Contains(t)) continue;
+				if (t.due > (t.unscaled ? Time.realTime : Time.gameTime) || !timers.Contains(t)) continue;
 				timers.Remove(t);
 				if (!t.owner.destroyed) t.action();
 			}
@@ -366,9 +367,9 @@ namespace UnityEngine
 			Out.WriteLine(line);
 		}
 
-		internal static void AddTimer(float seconds, Object owner, Action action)
+		internal static void AddTimer(float seconds, Object owner, Action action, bool unscaled = false)
 		{
-			timers.Add(new Timer { due = Time.gameTime + seconds, owner = owner, action = action });
+			timers.Add(new Timer { due = (unscaled ? Time.realTime : Time.gameTime) + seconds, unscaled = unscaled, owner = owner, action = action });
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name)

@@ -125,6 +125,14 @@ namespace UnityEngine
 
 		public bool CompareTag(string t) { return tag == t; }
 
+		/// <summary>The first active object in the scene with that name.</summary>
+		public static GameObject Find(string name)
+		{
+			foreach (GameObject go in Host.scene)
+				if (go.name == name && go.activeInHierarchy) return go;
+			return null;
+		}
+
 		/// <summary>Calls the method on every behaviour of this object that has it.</summary>
 		public void SendMessage(string method)
 		{

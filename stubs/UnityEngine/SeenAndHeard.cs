@@ -44,6 +44,8 @@ namespace UnityEngine
 		public Renderer renderer { get { return particleRenderer; } }
 	}
 
+	public enum AnimatorUpdateMode { Normal, UnscaledTime }
+
 	public class Animator : Behaviour
 	{
 		class AnimationEvent
@@ -61,6 +63,8 @@ namespace UnityEngine
 		internal int generation;
 
 		public float speed = 1f;
+		/// <summary>UnscaledTime: clips play, and events fire, while the game is paused.</summary>
+		public AnimatorUpdateMode updateMode;
 
 		/// <summary>
 		/// The host's call, standing in for an event on a clip: when trigger X is set ("X"), bool X
@@ -82,7 +86,7 @@ namespace UnityEngine
 				Host.AddTimer(e.seconds, this, () =>
 				{
 					if (generation == started && gameObject.activeInHierarchy) gameObject.SendMessage(method);
-				});
+				}, updateMode == AnimatorUpdateMode.UnscaledTime);
 			}
 		}
 
