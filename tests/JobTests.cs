@@ -160,4 +160,249 @@ public class JobTests
 		game.RunUntil(() => TrampolineSpawner.CurrentGameState == GameState.Trampolines, 10f);
 		Assert.True(game.Saw("sound CloudParachute"));
 	}
+
+	[Fact]
+	public void WaterTrampolineDivesAndTheCannonFiresThePlayerBack()
+	{
+		var game = new Launch(Launch.Trained);
+		game.Start();
+		game.Place(s => s.WaterTrampolinePrefab, 0f, 0f);
+		game.RunUntil(() => TrampolineSpawner.CurrentGameState == GameState.Underwater, 5f);
+		game.RunUntil(() => game.Saw("show Underwater(Clone)"), 2f);
+		game.Click("Underwater");
+		var prince = Launch.Find<WaterPrince>("WaterPrince");
+		Assert.True(prince.Started && prince.HasOxygen());
+		Assert.True(Camera.main.transform.position.y < -10f);
+
+		float distance = ScoreManager.Distance;
+		for (int i = 0; i < 3; i++)
+		{
+			Input.SetMouse(true, new Vector3(200f, 360f));
+			game.Frame();
+			Input.SetMouse(true, new Vector3(1000f, 360f));
+			game.Frame();
+			game.Frame();
+		}
+		Input.SetMouse(false, Input.mousePosition);
+		game.Run(1f);
+		Assert.True(ScoreManager.Distance > distance + 1f);
+
+		int mark = game.Mark;
+		for (int i = 0; i < 6; i++)
+		{
+			game.Tap();
+			game.Frame();
+			game.Frame();
+		}
+		Assert.True(game.Saw("show TapWarning", mark));
+
+		var tank = GameObject.Find("OxygenTank") ?? TankOf(game);
+		tank.SetActive(true);
+		tank.transform.position = GameObject.Find("Prince").transform.position;
+		game.Run(0.1f);
+		Assert.True(game.Saw("sound OxygenPickup", mark));
+
+		game.RunUntil(() => prince.Ended, 30f);
+		Assert.True(game.Saw("sound VoiceOver: Drowning", mark));
+		game.RunUntil(() => TrampolineSpawner.CurrentGameState == GameState.Trampolines, 5f);
+		game.RunUntil(() => game.Saw("sound PlayerCannon: PlayerCannon0", mark), 2f);
+		game.RunUntil(() => Launch.Player.GetComponent<Rigidbody2D>().velocity.y > 5f, 2f);
+		Assert.InRange(Launch.Player.transform.position.y, 0f, 10f);
+	}
+
+	static GameObject TankOf(Launch game)
+	{
+		return Launch.Find<TrampolineSpawner>("TrampolineSpawner").OxygenTank;
+	}
+
+	[Fact]
+	public void DeathShowsGameOverCountsIntoTheWalletAndSavesTheBest()
+	{
+		var game = new Launch(Launch.Trained);
+		game.Start();
+		int mark = game.Mark;
+		for (int i = 0; i < 3; i++)
+		{
+			game.Place(s => s.CoinBasicPrefab, 0f, Launch.Player.transform.position.y);
+			game.Run(0.1f);
+		}
+		game.RunUntil(() => !ScoreManager.Alive, 10f);
+		Assert.True(game.Saw("sound PlayerDeath", mark));
+		Assert.True(game.Saw("show GameOver", mark));
+		Assert.True(game.Saw("ad interstitial", mark));
+		game.RunUntil(() => game.Saw("text CoinTotal: 3"), 5f);
+		Assert.True(game.Saw("text CoinLevelCount: 3"));
+		Assert.True(game.Saw("text DistanceCount: Distance: "));
+		Assert.Equal(3, StoreInventory.GetItemBalance("currency_coin"));
+		Assert.Contains(File.ReadAllLines(game.Prefs), l => l.StartsWith("BESTDIST:float="));
+
+		game = Dead();
+		game.Run(0.5f);
+		game.Click("Skip");
+		Assert.Equal("Distance: " + Mathf.RoundToInt(ScoreManager.Distance), Launch.Find<Text>("DistanceCount").text);
+	}
+
+	[Fact]
+	public void RestartStartsANewRunOrAsksForARatingAfterFiveLaunches()
+	{
+		var game = Dead();
+		game.Click("Restart");
+		Assert.True(ScoreManager.Alive);
+		Assert.True(game.Saw("show InGame"));
+		Assert.Equal(new Vector3(2.4619f, 3.4352f, 0f), Launch.Player.transform.position);
+		game.Start();
+
+		game = Dead("TUT_STARTGAME:int=1", "TUT_TILT:int=1", "TUT_PERFECT:int=1", "NUM_LAUNCHES:int=4");
+		game.Click("Restart");
+		Assert.False(ScoreManager.Alive);
+		Assert.True(game.Saw("show RateButton"));
+		Assert.Contains("NAG_LAST:int=5", File.ReadAllLines(game.Prefs));
+	}
+
+	[Fact]
+	public void PauseResumesAndTheBackKeyAsksThenQuits()
+	{
+		var game = new Launch(Launch.Trained);
+		game.Start();
+		game.Click("Pause");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(game.Saw("show Paused"));
+		Vector3 frozen = Launch.Player.transform.position;
+		game.Run(0.5f);
+		Assert.Equal(frozen, Launch.Player.transform.position);
+		game.Click("Pause");
+		Assert.Equal(1f, Time.timeScale);
+
+		Input.ReleaseKey(KeyCode.Escape);
+		game.Frame();
+		Assert.True(game.Saw("show QuitObject"));
+		Assert.Equal(0f, Time.timeScale);
+		Assert.False(Host.QuitRequested);
+		Input.ReleaseKey(KeyCode.Escape);
+		game.Frame();
+		Assert.True(Host.QuitRequested);
+	}
+
+	[Fact]
+	public void SoundTogglesMuteAndAreKeptInPrefs()
+	{
+		var game = new Launch(Launch.Trained);
+		game.Click("Music");
+		game.Click("SFX");
+		Assert.True(game.Saw("sound GUIClick: Click"));
+		Assert.False(GameObject.Find("PlayerBounced") != null);
+		Assert.Contains("Music_Enabled:int=1", File.ReadAllLines(game.Prefs));
+
+		game = game.Again();
+		Assert.False(Launch.Find<Toggle>("Music").isOn);
+		int mark = game.Mark;
+		SoundManager.DoPlaySound(SoundEvent.BGM, 0);
+		SoundManager.DoPlaySound(SoundEvent.PlayerBounced, 0);
+		Assert.True(game.Saw("sound BGM: BGM0 (muted)", mark));
+		Assert.False(game.Saw("PlayerBounced", mark));
+
+		game.Click("Music");
+		game.Click("SFX");
+		mark = game.Mark;
+		SoundManager.DoPlaySound(SoundEvent.AnimalSound, 1);
+		SoundManager.DoPlaySound(SoundEvent.VO, VoiceOverPlayer.Yeah);
+		SoundManager.DoPlaySound(SoundEvent.PowerupCountDown, 0);
+		SoundManager.DoPlaySound(SoundEvent.BGM, 1);
+		Assert.Single(game.Since(mark, ": Animal"));
+		Assert.True(game.Saw("sound VoiceOver: Yeah", mark));
+		Assert.True(game.Saw("sound PowerupCountDown: PowerupCountDown0", mark));
+		Assert.True(game.Saw("sound BGM: BGM1", mark));
+		Assert.False(game.Saw("(muted)", mark));
+	}
+
+	[Fact]
+	public void StoreShowsThePriceAndRemovesAdsForCoinsButNotForMoney()
+	{
+		var game = Dead();
+		Assert.True(game.Saw("text AdsPrice: 3.49 USD"));
+		game.Click("RemoveAds");
+		Assert.True(game.Saw("store unpaid no_ads_product"));
+		Assert.True(GameObject.Find("RemoveAds") != null);
+		game.Run(1.5f);
+		int mark = game.Mark;
+		game.Click("RemoveAdsCoins");
+		Assert.True(game.Saw("sound VoiceOver: Whoops", mark));
+
+		StoreInventory.GiveItem("currency_coin", 50000);
+		game.Click("Restore");
+		game.Click("RemoveAdsCoins");
+		Assert.Equal(1, StoreInventory.GetItemBalance("no_ads_coins"));
+		Assert.True(game.Saw("text CoinWallet: 0"));
+		Assert.Null(GameObject.Find("RemoveAdsCoins"));
+
+		game = game.Again();
+		Assert.Null(GameObject.Find("Ads"));
+		game.Start();
+		game.RunUntil(() => !ScoreManager.Alive, 10f);
+		Assert.False(game.Saw("ad interstitial"));
+	}
+
+	[Fact]
+	public void SharingLogsInThenPostsTheDistance()
+	{
+		var game = Dead();
+		game.Click("Twitter");
+		string tweet = game.Since(0, "post TWITTER: ").Single();
+		Assert.Contains("on Prince Bounce", tweet);
+		Assert.False(Launch.Find<Button>("Twitter").interactable);
+		game.Click("Facebook");
+		Assert.Single(game.Since(0, "post FACEBOOK: "));
+		Assert.Contains(ScoreManager.NewBest ? "new best score" : "", game.Since(0, "post FACEBOOK: ")[0]);
+	}
+
+	[Fact]
+	public void RatingOpensThePageOnceAndRestarts()
+	{
+		var game = Dead("TUT_STARTGAME:int=1", "TUT_TILT:int=1", "TUT_PERFECT:int=1", "NUM_LAUNCHES:int=4");
+		game.Click("Restart");
+		game.Click("Rate");
+		Assert.True(game.Saw("rating page"));
+		Assert.True(ScoreManager.Alive);
+		Assert.Contains("RATE_DONE:int=1", File.ReadAllLines(game.Prefs));
+		game.Start();
+		game.RunUntil(() => !ScoreManager.Alive, 10f);
+		game.Click("Restart");
+		Assert.True(ScoreManager.Alive);
+	}
+
+	[Fact]
+	public void ScreenshotAndMoreGames()
+	{
+		var game = Dead();
+		game.Click("Screenshot");
+		game.Click("MoreGames");
+		Assert.True(game.Saw("screenshot Screenshot.png"));
+		Assert.True(game.Saw("url http://sylavan.example/games"));
+	}
+
+	[Fact]
+	public void BackgroundsScrollLoopAndRerandomise()
+	{
+		var game = new Launch(Launch.Trained);
+		game.Start();
+		Transform far = GameObject.Find("LandFar").transform;
+		float x = far.position.x;
+		game.Play(1f);
+		Assert.True(far.position.x < x);
+		TrampolineMoveLeft.Speed = new Vector2(-400f, 0f);
+		var trees = Launch.Find<TreeController>("Trees").AvailableTrees;
+		game.Frame();
+		game.Frame();
+		Assert.True(far.position.x > -20f && far.position.x <= 0f);
+		Assert.Contains(trees, t => t.IsReady());
+		Assert.Single(Launch.Find<LandBGMoveRandomObj>("LandDecor").Group1, g => g.activeSelf);
+	}
+
+	[Fact]
+	public void AnalyticsVerboseLoggingIsOff()
+	{
+		SwrveLog.Verbose = true;
+		new Launch(Launch.Trained);
+		Assert.False(SwrveLog.Verbose);
+	}
 }

@@ -44,7 +44,7 @@ public class Launch
 	}
 
 	/// <summary>Prefs of a player who has done the bounce training and seen the tilt overlay.</summary>
-	public static readonly string[] Trained = { "TUT_STARTGAME:int=1", "TUT_TILT:int=1" };
+	public static readonly string[] Trained = { "TUT_STARTGAME:int=1", "TUT_TILT:int=1", "TUT_PERFECT:int=1" };
 
 	/// <summary>The game's statics as the first launch found them, before any game code ran.</summary>
 	static readonly (FieldInfo, object)[] Initial = (from t in typeof(PlayerInput).Assembly.GetTypes()
@@ -83,10 +83,17 @@ public class Launch
 	public void Frame()
 	{
 		Host.Frame();
-		Input.SetMouse(false, Input.mousePosition);
+		if (tapped) Input.SetMouse(false, Input.mousePosition);
+		tapped = false;
 	}
 
-	public void Tap(float x = 640f, float y = 360f) { Input.SetMouse(true, new Vector3(x, y)); }
+	bool tapped;
+
+	public void Tap(float x = 640f, float y = 360f)
+	{
+		Input.SetMouse(true, new Vector3(x, y));
+		tapped = true;
+	}
 
 	public void Click(string name) { Assert.True(InputScript.Click(name), "no button " + name); }
 
