@@ -771,7 +771,7 @@ public class TrampolineSpawner : MonoBehaviour {
 			}
 
 
-			Random.Range(0, 4);
+			tospawn = Random.Range(0, 4);
 		}
 	}
 	

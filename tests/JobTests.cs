@@ -131,7 +131,12 @@ public class JobTests
 		game.Tap();
 		game.Frame();
 		Assert.True(game.Saw("sound WingFlap", mark));
-		game.Play(8f);
+		game.RunUntil(() =>
+		{
+			if (Launch.Player.transform.position.y < 3f) game.Tap();
+			game.Frame();
+			return game.Saw("hide PowerupText", mark);
+		}, 9f);
 		Assert.True(game.Saw("sound PowerupCountDown", mark));
 		Assert.True(game.Saw("hide PowerupText", mark));
 		Assert.Equal(PowerupType.Rand, Launch.Find<PowerupManager>("PowerupManager").GetCurrentPowerup());

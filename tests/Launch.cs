@@ -127,16 +127,17 @@ public class Launch
 		return (GameObject)UnityEngine.Object.Instantiate(prefab(spawner), new Vector3(p.x + dx, y, 0f), Quaternion.identity);
 	}
 
-	/// <summary>Steers over the nearest trampoline ahead, as a player tilting would.</summary>
+	/// <summary>Steers over the next trampoline while rising, and over the nearest while falling, as a player would.</summary>
 	public void Steer()
 	{
 		float x = Player.transform.position.x, best = float.MaxValue;
+		float ahead = Player.GetComponent<Rigidbody2D>().velocity.y > 0f ? 0.8f : -1f;
 		var pool = (System.Collections.Generic.List<GameObject>)typeof(TrampolineSpawner)
 			.GetField("PooledTrampolines", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find<TrampolineSpawner>("TrampolineSpawner"));
 		foreach (GameObject t in pool.Where(t => t.activeInHierarchy))
 		{
 			float tx = t.transform.position.x;
-			if (tx > x - 0.5f && Math.Abs(tx - x) < Math.Abs(best - x)) best = tx;
+			if (tx > x + ahead && tx - x < best - x) best = tx;
 		}
 		Input.SetAxis(best == float.MaxValue ? 0f : Mathf.Clamp((best - x) * 2f, -1f, 1f));
 	}
