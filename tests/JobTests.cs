@@ -8,14 +8,6 @@ using Xunit;
 /// <summary>One test for each job that design.md lists, in its order.</summary>
 public class JobTests
 {
-	static Launch Dead(params string[] prefs)
-	{
-		var game = new Launch(prefs.Length > 0 ? prefs : Launch.Trained);
-		game.Start();
-		game.RunUntil(() => !ScoreManager.Alive, 10f);
-		return game;
-	}
-
 	[Fact]
 	public void LaunchLoadsTheGameAndIsReady()
 	{
@@ -171,10 +163,7 @@ public class JobTests
 	{
 		var game = new Launch(Launch.Trained);
 		game.Start();
-		game.Place(s => s.WaterTrampolinePrefab, 0f, 0f);
-		game.RunUntil(() => TrampolineSpawner.CurrentGameState == GameState.Underwater, 5f);
-		game.RunUntil(() => game.Saw("show Underwater(Clone)"), 2f);
-		game.Click("Underwater");
+		game.Dive();
 		var prince = Launch.Find<WaterPrince>("WaterPrince");
 		Assert.True(prince.Started && prince.HasOxygen());
 		Assert.True(Camera.main.transform.position.y < -10f);
@@ -201,7 +190,7 @@ public class JobTests
 		}
 		Assert.True(game.Saw("show TapWarning", mark));
 
-		var tank = GameObject.Find("OxygenTank") ?? TankOf(game);
+		var tank = Launch.Find<TrampolineSpawner>("TrampolineSpawner").OxygenTank;
 		tank.SetActive(true);
 		tank.transform.position = GameObject.Find("Prince").transform.position;
 		game.Run(0.1f);
@@ -213,11 +202,6 @@ public class JobTests
 		game.RunUntil(() => game.Saw("sound PlayerCannon: PlayerCannon0", mark), 2f);
 		game.RunUntil(() => Launch.Player.GetComponent<Rigidbody2D>().velocity.y > 5f, 2f);
 		Assert.InRange(Launch.Player.transform.position.y, 0f, 10f);
-	}
-
-	static GameObject TankOf(Launch game)
-	{
-		return Launch.Find<TrampolineSpawner>("TrampolineSpawner").OxygenTank;
 	}
 
 	[Fact]
@@ -241,7 +225,7 @@ public class JobTests
 		Assert.Equal(3, StoreInventory.GetItemBalance("currency_coin"));
 		Assert.Contains(File.ReadAllLines(game.Prefs), l => l.StartsWith("BESTDIST:float="));
 
-		game = Dead();
+		game = Launch.Dead();
 		game.Run(0.5f);
 		game.Click("Skip");
 		Assert.Equal("Distance: " + Mathf.RoundToInt(ScoreManager.Distance), Launch.Find<Text>("DistanceCount").text);
@@ -250,14 +234,14 @@ public class JobTests
 	[Fact]
 	public void RestartStartsANewRunOrAsksForARatingAfterFiveLaunches()
 	{
-		var game = Dead();
+		var game = Launch.Dead();
 		game.Click("Restart");
 		Assert.True(ScoreManager.Alive);
 		Assert.True(game.Saw("show InGame"));
 		Assert.Equal(new Vector3(2.4619f, 3.4352f, 0f), Launch.Player.transform.position);
 		game.Start();
 
-		game = Dead("TUT_STARTGAME:int=1", "TUT_TILT:int=1", "TUT_PERFECT:int=1", "NUM_LAUNCHES:int=4");
+		game = Launch.Dead("TUT_STARTGAME:int=1", "TUT_TILT:int=1", "TUT_PERFECT:int=1", "NUM_LAUNCHES:int=4");
 		game.Click("Restart");
 		Assert.False(ScoreManager.Alive);
 		Assert.True(game.Saw("show RateButton"));
@@ -323,7 +307,7 @@ public class JobTests
 	[Fact]
 	public void StoreShowsThePriceAndRemovesAdsForCoinsButNotForMoney()
 	{
-		var game = Dead();
+		var game = Launch.Dead();
 		Assert.True(game.Saw("text AdsPrice: 3.49 USD"));
 		game.Click("RemoveAds");
 		Assert.True(game.Saw("store unpaid no_ads_product"));
@@ -350,7 +334,7 @@ public class JobTests
 	[Fact]
 	public void SharingLogsInThenPostsTheDistance()
 	{
-		var game = Dead();
+		var game = Launch.Dead();
 		game.Click("Twitter");
 		string tweet = game.Since(0, "post TWITTER: ").Single();
 		Assert.Contains("on Prince Bounce", tweet);
@@ -363,7 +347,7 @@ public class JobTests
 	[Fact]
 	public void RatingOpensThePageOnceAndRestarts()
 	{
-		var game = Dead("TUT_STARTGAME:int=1", "TUT_TILT:int=1", "TUT_PERFECT:int=1", "NUM_LAUNCHES:int=4");
+		var game = Launch.Dead("TUT_STARTGAME:int=1", "TUT_TILT:int=1", "TUT_PERFECT:int=1", "NUM_LAUNCHES:int=4");
 		game.Click("Restart");
 		game.Click("Rate");
 		Assert.True(game.Saw("rating page"));
@@ -378,7 +362,7 @@ public class JobTests
 	[Fact]
 	public void ScreenshotAndMoreGames()
 	{
-		var game = Dead();
+		var game = Launch.Dead();
 		game.Click("Screenshot");
 		game.Click("MoreGames");
 		Assert.True(game.Saw("screenshot Screenshot.png"));

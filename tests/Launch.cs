@@ -111,6 +111,24 @@ public class Launch
 
 	public static GameObject Player { get { return GameObject.Find("Player"); } }
 
+	/// <summary>A launch whose first run has just ended on the floor.</summary>
+	public static Launch Dead(params string[] prefs)
+	{
+		var game = new Launch(prefs.Length > 0 ? prefs : Trained);
+		game.Start();
+		game.RunUntil(() => !ScoreManager.Alive, 10f);
+		return game;
+	}
+
+	/// <summary>Dives through the spawner's water trampoline and dismisses the underwater overlay.</summary>
+	public void Dive()
+	{
+		Place(s => s.WaterTrampolinePrefab, 0f, 0f);
+		RunUntil(() => TrampolineSpawner.CurrentGameState == GameState.Underwater, 5f);
+		RunUntil(() => Saw("show Underwater(Clone)"), 2f);
+		Click("Underwater");
+	}
+
 	/// <summary>Starts a run by the axis, as a player tilting does.</summary>
 	public void Start()
 	{
