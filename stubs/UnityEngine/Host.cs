@@ -198,6 +198,7 @@ namespace UnityEngine
 					if (!act) an.generation++;
 					an.wasActive = act;
 				}
+				if (c is AudioSource src && !act) src.Stop();
 				if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
 				if (act && !mb.awoken)
 				{
