@@ -306,7 +306,7 @@ public static class Scenes {
 		GameObject removeAdsCoins = Btn("RemoveAdsCoins", gameOver.transform, soomla.GUIBuyRemoveAdsCoins).gameObject;
 		Btn("Restore", gameOver.transform, soomla.GUIRefreshPurchases);
 		Btn("Screenshot", gameOver.transform, guiSwitch.GUITakeScreenShot);
-		Btn("MoreGames", gameOver.transform, () => guiSwitch.GUIOpenUrl("http://sylavan.example/games"));
+		Btn("MoreGames", gameOver.transform, () => guiSwitch.GUIOpenUrl("http://games.example/more"));
 		soomla.AdsPriceText = Label("AdsPrice", gameOver.transform);
 		gameOver.SetActive(false);
 

@@ -337,11 +337,12 @@ public class JobTests
 		var game = Launch.Dead();
 		game.Click("Twitter");
 		string tweet = game.Since(0, "post TWITTER: ").Single();
-		Assert.Contains("on Prince Bounce", tweet);
+		Assert.True(ScoreManager.NewBest);
+		Assert.Contains(" new best score", tweet);
+		Assert.Contains(": " + Mathf.RoundToInt(ScoreManager.Distance) + "m!", tweet);
 		Assert.False(Launch.Find<Button>("Twitter").interactable);
 		game.Click("Facebook");
-		Assert.Single(game.Since(0, "post FACEBOOK: "));
-		Assert.Contains(ScoreManager.NewBest ? "new best score" : "", game.Since(0, "post FACEBOOK: ")[0]);
+		Assert.Contains(" new best score", game.Since(0, "post FACEBOOK: ").Single());
 	}
 
 	[Fact]
@@ -366,7 +367,7 @@ public class JobTests
 		game.Click("Screenshot");
 		game.Click("MoreGames");
 		Assert.True(game.Saw("screenshot Screenshot.png"));
-		Assert.True(game.Saw("url http://sylavan.example/games"));
+		Assert.True(game.Saw("url http://games.example/more"));
 	}
 
 	[Fact]

@@ -224,4 +224,18 @@ public class RuleTests
 		}, 30f);
 		Assert.Equal(GameState.Flying, TrampolineSpawner.CurrentGameState);
 	}
+
+	[Fact]
+	public void ASharedRunThatIsNoNewBestUsesAnOpening()
+	{
+		var game = Launch.Dead("TUT_STARTGAME:int=1", "TUT_TILT:int=1", "TUT_PERFECT:int=1", "BESTDIST:float=1000");
+		Assert.False(ScoreManager.NewBest);
+		game.Click("Twitter");
+		Launch.Find<GUISwitcher>("GUI").ChangeGUIMode(GUIMode.GameOver);
+		game.Click("Twitter");
+		string[] tweets = game.Since(0, "post TWITTER: ");
+		Assert.Equal(2, tweets.Length);
+		Assert.All(tweets, t => Assert.DoesNotContain("new best", t));
+		Assert.All(tweets, t => Assert.EndsWith("https://t.co/7DtIPiajTn", t));
+	}
 }
