@@ -349,7 +349,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static void Error(string where, Exception e)
+		internal static void Error(string where, Exception e)
 		{
 			Errors++;
 			Print("error " + where + ": " + e.Message);
