@@ -241,7 +241,7 @@ public class JobTests
 		Assert.Equal(new Vector3(2.4619f, 3.4352f, 0f), Launch.Player.transform.position);
 		game.Start();
 
-		game = Launch.Dead("TUT_STARTGAME:int=1", "TUT_TILT:int=1", "TUT_PERFECT:int=1", "NUM_LAUNCHES:int=4");
+		game = Launch.Dead(Launch.TrainedWith("NUM_LAUNCHES:int=4"));
 		game.Click("Restart");
 		Assert.False(ScoreManager.Alive);
 		Assert.True(game.Saw("show RateButton"));
@@ -348,7 +348,7 @@ public class JobTests
 	[Fact]
 	public void RatingOpensThePageOnceAndRestarts()
 	{
-		var game = Launch.Dead("TUT_STARTGAME:int=1", "TUT_TILT:int=1", "TUT_PERFECT:int=1", "NUM_LAUNCHES:int=4");
+		var game = Launch.Dead(Launch.TrainedWith("NUM_LAUNCHES:int=4"));
 		game.Click("Restart");
 		game.Click("Rate");
 		Assert.True(game.Saw("rating page"));

@@ -46,6 +46,8 @@ public class Launch
 	/// <summary>Prefs of a player who has done the bounce training and seen the tilt overlay.</summary>
 	public static readonly string[] Trained = { "TUT_STARTGAME:int=1", "TUT_TILT:int=1", "TUT_PERFECT:int=1" };
 
+	public static string[] TrainedWith(params string[] more) { return Trained.Concat(more).ToArray(); }
+
 	/// <summary>The game's statics as the first launch found them, before any game code ran.</summary>
 	static readonly (FieldInfo, object)[] Initial = (from t in typeof(PlayerInput).Assembly.GetTypes()
 		where !t.IsGenericTypeDefinition

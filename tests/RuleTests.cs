@@ -10,8 +10,6 @@ using Xunit;
 /// <summary>The rules, branches and error paths that the jobs rest on.</summary>
 public class RuleTests
 {
-	static readonly string[] FiveLaunchesTrained = { "TUT_STARTGAME:int=1", "TUT_TILT:int=1", "TUT_PERFECT:int=1", "NUM_LAUNCHES:int=4" };
-
 	static FieldInfo Private<T>(string name)
 	{
 		return typeof(T).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
@@ -137,11 +135,11 @@ public class RuleTests
 	[Fact]
 	public void TheRatePromptWaitsForFiveLaunchesAndNotAfterRating()
 	{
-		var game = Launch.Dead("TUT_STARTGAME:int=1", "TUT_TILT:int=1", "TUT_PERFECT:int=1", "NUM_LAUNCHES:int=3");
+		var game = Launch.Dead(Launch.TrainedWith("NUM_LAUNCHES:int=3"));
 		game.Click("Restart");
 		Assert.True(ScoreManager.Alive);
 
-		game = Launch.Dead(FiveLaunchesTrained);
+		game = Launch.Dead(Launch.TrainedWith("NUM_LAUNCHES:int=4"));
 		game.Click("Restart");
 		game.Click("NeverRate");
 		Assert.True(ScoreManager.Alive);
@@ -228,7 +226,7 @@ public class RuleTests
 	[Fact]
 	public void ASharedRunThatIsNoNewBestUsesAnOpening()
 	{
-		var game = Launch.Dead("TUT_STARTGAME:int=1", "TUT_TILT:int=1", "TUT_PERFECT:int=1", "BESTDIST:float=1000");
+		var game = Launch.Dead(Launch.TrainedWith("BESTDIST:float=1000"));
 		Assert.False(ScoreManager.NewBest);
 		game.Click("Twitter");
 		Launch.Find<GUISwitcher>("GUI").ChangeGUIMode(GUIMode.GameOver);

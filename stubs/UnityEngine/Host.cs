@@ -56,8 +56,6 @@ namespace UnityEngine
 		public static void NewLaunch(string prefsFile)
 		{
 			foreach (GameObject go in scene.ToArray()) Remove(go);
-			scene.Clear();
-			behaviours.Clear();
 			routines.Clear();
 			timers.Clear();
 			destroys.Clear();
@@ -85,20 +83,8 @@ namespace UnityEngine
 		/// <summary>Takes a built hierarchy out of the scene as a prefab template: no lifecycle, physics or prints.</summary>
 		public static GameObject MakePrefab(GameObject root)
 		{
-			Unregister(root);
+			Leave(root, false);
 			return root;
-		}
-
-		static void Unregister(GameObject go)
-		{
-			go.template = true;
-			scene.Remove(go);
-			foreach (Component c in go.components)
-			{
-				if (c is MonoBehaviour mb) behaviours.Remove(mb);
-				Physics2D.Forget(c);
-			}
-			foreach (Transform child in go.transform.children) Unregister(child.gameObject);
 		}
 
 		public static void LoadFirstScene() { LoadNow(0); }
@@ -235,21 +221,23 @@ namespace UnityEngine
 			if (go.IsUI && go.activeInHierarchy) Show(go, "hide " + go.name);
 			go.active = false;
 			Refresh(go);
-			Destroyed(go);
+			Leave(go, true);
 			if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
 		}
 
-		static void Destroyed(GameObject go)
+		/// <summary>Takes an object and its children out of the scene: destroyed, or kept as a prefab template.</summary>
+		static void Leave(GameObject go, bool destroy)
 		{
-			go.destroyed = true;
+			if (destroy) go.destroyed = true;
+			else go.template = true;
 			scene.Remove(go);
 			foreach (Component c in go.components)
 			{
-				c.destroyed = true;
+				if (destroy) c.destroyed = true;
 				if (c is MonoBehaviour mb) behaviours.Remove(mb);
 				Physics2D.Forget(c);
 			}
-			foreach (Transform child in go.transform.children) Destroyed(child.gameObject);
+			foreach (Transform child in go.transform.children) Leave(child.gameObject, destroy);
 		}
 
 		/// <summary>Copies a hierarchy into the scene: inner references point at the copies.</summary>
