@@ -235,11 +235,15 @@ public class JobTests
 	public void RestartStartsANewRunOrAsksForARatingAfterFiveLaunches()
 	{
 		var game = Launch.Dead();
+		game.RunUntil(() => game.Saw("sound DistanceLoop"), 3f);
 		game.Click("Restart");
 		Assert.True(ScoreManager.Alive);
 		Assert.True(game.Saw("show InGame"));
 		Assert.Equal(new Vector3(2.4619f, 3.4352f, 0f), Launch.Player.transform.position);
 		game.Start();
+		int mark = game.Mark;
+		game.RunUntil(() => !ScoreManager.Alive, 10f);
+		game.RunUntil(() => game.Saw("sound DistanceLoop", mark), 3f);
 
 		game = Launch.Dead(Launch.TrainedWith("NUM_LAUNCHES:int=4"));
 		game.Click("Restart");

@@ -118,15 +118,39 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public bool loop;
 		public bool ignoreListenerPause;
+		[SerializeField] bool looping;
 		bool playing;
-		double startedAt;
+		double startedAt, passEnds;
 
-		/// <summary>Until the clip's length has played in unscaled time, or while it loops.</summary>
+		/// <summary>Turned off, the pass that is playing still ends in unscaled time.</summary>
+		public bool loop
+		{
+			get { return looping; }
+			set
+			{
+				Settle();
+				if (looping && !value && clip != null)
+				{
+					passEnds = startedAt + (Math.Floor((Time.realTime - startedAt) / clip.length) + 1) * clip.length;
+				}
+				looping = value;
+			}
+		}
+
+		/// <summary>While it loops, or until its last pass has played; once ended it stays stopped until the next Play.</summary>
 		public bool isPlaying
 		{
-			get { return playing && clip != null && (loop || Time.realTime < startedAt + clip.length); }
+			get
+			{
+				Settle();
+				return playing && clip != null;
+			}
+		}
+
+		void Settle()
+		{
+			if (playing && !looping && Time.realTime >= passEnds) playing = false;
 		}
 
 		public void Play()
@@ -134,6 +158,7 @@ namespace UnityEngine
 			if (!enabled || !gameObject.activeInHierarchy || clip == null) return;
 			playing = true;
 			startedAt = Time.realTime;
+			passEnds = startedAt + clip.length;
 			bool muted = volume <= 0f || (AudioListener.pause && !ignoreListenerPause);
 			Host.Show(gameObject, "sound " + name + ": " + clip.name + (muted ? " (muted)" : ""));
 		}
