@@ -470,7 +470,7 @@ public static class Scenes {
 		SoundMan.TutorialSoundSource = Player<SoundPlayer>("TutorialSound", parent, 3);
 		SoundMan.CloudCollisionStop = Source("CloudWhoosh", parent, new AudioClip("Whoosh"));
 		SoundMan.GUIClickSound = Source("GUIClick", parent, new AudioClip("Click"));
-		parent.gameObject.AddComponent<IgnoreSoundPause>().src = new AudioSource[] { SoundMan.PauseSource.Source, SoundMan.GUIClickSound };
+		parent.gameObject.AddComponent<IgnoreSoundPause>().src = new AudioSource[] { SoundMan.PauseSource.Source, SoundMan.GUIClickSound, bgm.TutorialMusicSource, SoundMan.TutorialSoundSource.Source };
 	}
 
 	static GameObject TrampolinePrefab()

@@ -46,6 +46,8 @@ public class JobTests
 		Assert.Equal(0f, Time.timeScale);
 		game.Run(1f);
 		Assert.Equal(new Vector3(2.4619f, 3.4352f, 0f), Launch.Player.transform.position);
+		Assert.Contains(Host.Lines, l => l.EndsWith("sound TutorialMusic: TutorialTheme"));
+		Assert.Contains(Host.Lines, l => l.EndsWith("sound TutorialSound: TutorialSound0"));
 		game.Click("Tilt");
 		Assert.Equal(1f, Time.timeScale);
 		game.Run(0.1f);
