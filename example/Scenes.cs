@@ -228,7 +228,8 @@ public static class Scenes {
 		player.WaterP = water;
 
 		// the world
-		GameObject floor = Obj("Floor", null, 5f, -0.3f);
+		// its top at -1.5: a parachute landing drops the player one unit, even from the smallest bed (scale 0.325)
+		GameObject floor = Obj("Floor", null, 5f, -2f);
 		Box(floor, "Floor", 40f, 1f);
 		GameObject destroyZone = Obj("DestroyZone", null, -4f, 0f);
 		Box(destroyZone, "DestroyZone", 1f, 100f);

@@ -158,6 +158,15 @@ public class JobTests
 		game.RunUntil(() => game.Saw("sound CloudCollision"), 1f);
 		game.RunUntil(() => TrampolineSpawner.CurrentGameState == GameState.Trampolines, 10f);
 		Assert.True(game.Saw("sound CloudParachute"));
+
+		// the parachute lands on a small trampoline, and the run goes on
+		game.RunUntil(() => Launch.Player.transform.position.y < 1.5f, 8f);
+		game.Place(s => s.TrampolinePrefab, 0.3f, 0f).transform.localScale = new Vector3(0.33f, 0.33f, 1f);
+		int mark = game.Mark;
+		game.RunUntil(() => game.Saw("sound PlayerBounced", mark), 1f);
+		game.Run(0.3f);
+		Assert.True(ScoreManager.Alive);
+		Assert.True(Launch.Player.transform.position.y > 1.5f);
 	}
 
 	[Fact]
