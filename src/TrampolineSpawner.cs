@@ -622,6 +622,9 @@ public class TrampolineSpawner : MonoBehaviour {
 			break;
 		}
 		
+		// A box's pause ends with the world change, so ReturnPowerups cannot restart the powerups
+		// in a world that stops them, or beside the ones started here.
+		StopCoroutine ("ReturnPowerups");
 		switch (newstate)
 		{
 			case GameState.Trampolines:

@@ -49,6 +49,7 @@ public class TreeController : MonoBehaviour {
 		next.StartMoving(new Vector3(SpawnTreeAt, 0, 0));
 		SpawnTreeAt += Random.Range(1.5f, 3.5f) * ScreenWidthFixed.TreeAspect * 2.5f;
 
+		StopCoroutine("SpawnTrees");
 		StartCoroutine("SpawnTrees");
 	}
 

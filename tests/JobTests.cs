@@ -141,6 +141,10 @@ public class JobTests
 	{
 		var game = new Launch(Launch.Trained);
 		game.Start();
+		// a power-up box hit just before the sky trampoline
+		game.Place(s => s.PowerupBox, 0f, Launch.Player.transform.position.y).GetComponent<PowerupCol>().WhichPowerup = PowerupType.GoldEater;
+		game.RunUntil(() => game.Saw("text PowerupText: Gold Eater"), 1f);
+		float hit = Time.time;
 		game.Place(s => s.SkyTrampolinePrefab, 0f, 0f);
 		game.RunUntil(() => TrampolineSpawner.CurrentGameState == GameState.Flying, 5f);
 		game.RunUntil(() => game.Saw("show Flying(Clone)"), 1f);
@@ -167,6 +171,9 @@ public class JobTests
 		game.Run(0.3f);
 		Assert.True(ScoreManager.Alive);
 		Assert.True(Launch.Player.transform.position.y > 1.5f);
+		// the power-ups that the sky stopped come back once, not again when the box's pause ends
+		game.Run(Mathf.Max(0f, hit + 10.5f - Time.time));
+		Assert.Equal(1, Launch.Running(Launch.Find<TrampolineSpawner>("TrampolineSpawner"), "SpawnPowerups"));
 	}
 
 	[Fact]
@@ -250,6 +257,7 @@ public class JobTests
 		game.Click("Restart");
 		Assert.True(ScoreManager.Alive);
 		Assert.True(game.Saw("show InGame"));
+		Assert.Equal(1, Launch.Running(Launch.Find<TreeController>("Trees"), "SpawnTrees"));
 		Assert.Equal(new Vector3(2.4619f, 3.4352f, 0f), Launch.Player.transform.position);
 		game.Start();
 		int mark = game.Mark;

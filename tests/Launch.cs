@@ -113,6 +113,14 @@ public class Launch
 
 	public static GameObject Player { get { return GameObject.Find("Player"); } }
 
+	/// <summary>How many coroutines of that name the engine runs for the behaviour.</summary>
+	public static int Running(MonoBehaviour owner, string routine)
+	{
+		var all = (System.Collections.IList)typeof(Host).GetField("routines", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+		return all.Cast<object>().Count(r => r.GetType().GetField("owner").GetValue(r) == (object)owner
+			&& (string)r.GetType().GetField("name").GetValue(r) == routine && !(bool)r.GetType().GetField("dead").GetValue(r));
+	}
+
 	/// <summary>A launch whose first run has just ended on the floor.</summary>
 	public static Launch Dead(params string[] prefs)
 	{
