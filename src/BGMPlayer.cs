@@ -116,8 +116,12 @@ public class BGMPlayer : SoundPlayer {
 			}
 			break;
 		}
-		// Runs again after any play call, so a newly started source does not bypass mute.
-		CheckVolume();
+		// Runs again after a play call while muted, so a newly started source does not bypass mute;
+		// while sound is on, the main loop keeps its fade.
+		if(!PlaySound)
+		{
+			CheckVolume();
+		}
 	}
 
 	bool NoStart = true;

@@ -12,8 +12,8 @@ public class CoinSparkler : MonoBehaviour {
 	
 	private int last;
 	
-	// Use this for initialization
-	private void Start () {
+	// Use this for initialization; a pooled coin sparkles again each time it is reused.
+	private void OnEnable () {
 
 		last = 0;
 		ThisAnimator = gameObject.GetComponent<Animator>();

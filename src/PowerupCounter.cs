@@ -74,6 +74,7 @@ public class PowerupCounter : MonoBehaviour {
 
 	void HandlePlayerDeath(){
 		Timer = false;
+		transform.localScale = Vector3.one;
 		UIImage.fillAmount =0f;
 		child.enabled =false;
 		ClockHand.enabled =false;

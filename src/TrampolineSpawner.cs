@@ -558,9 +558,9 @@ public class TrampolineSpawner : MonoBehaviour {
 			Instantiate (CoinPowerupLine, new Vector3(setat, 3.5f, 0f), Quaternion.identity);
 			setat++;
 		}
-		// SpawnAtC becomes a small distance offset, so the coin spawner continues the line without
-		// a gap.
-		SpawnAtC = setat - 13; //necessary for the initial delay
+		// SpawnAtC becomes the distance at which the next line reaches x 13, so the coin spawner
+		// continues the line without a gap.
+		SpawnAtC = ScoreManager.Distance + (setat - 13); //necessary for the initial delay
 		StopCoroutine ("PowerupCoin");
 		StartCoroutine ("PowerupCoin");
 	}
