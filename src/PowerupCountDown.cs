@@ -4,18 +4,15 @@ public class PowerupCountDown : SoundPlayer {
 	
 	void OnEnable()
 	{
-		ScoreManager.OnPlayerDeath += HandleRestartGame;
+		ScoreManager.OnPlayerDeath += HandlePlayerDeath;
 	}
 	
 	void OnDisable()
 	{
-		ScoreManager.OnPlayerDeath -= HandleRestartGame;
+		ScoreManager.OnPlayerDeath -= HandlePlayerDeath;
 	}
 	
-	/// <summary>
-	/// Despite its name, this handler runs on player death and stops the countdown.
-	/// </summary>
-	void HandleRestartGame ()
+	void HandlePlayerDeath ()
 	{
 		Source.Stop();
 	}

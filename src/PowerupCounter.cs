@@ -64,7 +64,7 @@ public class PowerupCounter : MonoBehaviour {
 	}
 
 	//active the powerup timer
-	public void PowerupWasHit(PowerupType bla,Vector3 pos){
+	public void PowerupWasHit(PowerupType which,Vector3 pos){
 		child.enabled =true;
 		ClockHand.enabled = true;
 		Timer = true;

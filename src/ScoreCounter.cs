@@ -12,7 +12,7 @@ public class ScoreCounter : MonoBehaviour {
 
 	public Animator BestAnimation;
 
-	bool Start;
+	bool Ready;
 
 	float CurrentCount = -1f;
 
@@ -53,7 +53,7 @@ public class ScoreCounter : MonoBehaviour {
 	void OnEnable()
 	{
 		BestAnimation.SetBool("Best", false);
-		Start = false;
+		Ready = false;
 		CurrentCount = -1f;
 		ToSet.text = scoretext + Mathf.RoundToInt(0f);
 		StartCoroutine("ReadyTrue");
@@ -62,7 +62,7 @@ public class ScoreCounter : MonoBehaviour {
 	IEnumerator ReadyTrue()
 	{
 		yield return new WaitForSeconds(1f);
-		Start = true;
+		Ready = true;
 	}
 
 	void OnDisable()
@@ -75,7 +75,7 @@ public class ScoreCounter : MonoBehaviour {
 
 	void Update()
 	{
-		if(Start)
+		if(Ready)
 		{
 			if(CurrentCount < Score)
 			{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Trampoline used in bounce training; reports player hits to its controller by Id.
@@ -49,8 +48,6 @@ public class TutorialTrampoline : MonoBehaviour {
 		}
 	}
 
-	static Dictionary<string, int> cd;
-	
 	void FixedUpdate()
 	{
 		if(TrampolineSpawner.GameStarted)

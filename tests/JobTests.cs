@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test for each job that design.md lists, in its order.</summary>
+/// <summary>One test for each thing a player does, in the order of a play.</summary>
 public class JobTests
 {
 	[Fact]
