@@ -32,7 +32,7 @@ public class AirBG2 : MonoBehaviour {
 			// x scale; for example, loopdist 30 at scale 2 gives 15.
 			AirObjects[i].LoopDist = loopdist / transform.localScale.x;
 			AirObjects[i].transform.parent = transform;
-			AirObjects[i].GoToRandomSpot((float)i / (float)AirObjects.Count);
+			AirObjects[i].GoToRandomSpot((float)i / AirObjects.Count);
 		}
 
 		var temppos = transform.position;
@@ -53,7 +53,7 @@ public class AirBG2 : MonoBehaviour {
 		temppos.x = -Random.Range(0f, loopdist * 0.75f);
 		transform.position = temppos;
 		for (int i = 0; i < AirObjects.Count; i++) {
-			AirObjects[i].GoToRandomSpot((float)i / (float)AirObjects.Count);
+			AirObjects[i].GoToRandomSpot((float)i / AirObjects.Count);
 		}
 	}
 	private void OnDisable() {

@@ -49,11 +49,11 @@ public class CoinCollectedSound : SoundPlayer {
 			{
 				if(Random.value > 0.5f)
 				{
-					SoundManager.DoPlaySound(SoundEvent.VO, 1);
+					SoundManager.DoPlaySound(SoundEvent.VO, VoiceOverPlayer.Laugh);
 				}
 				else
 				{
-					SoundManager.DoPlaySound(SoundEvent.VO, 7);
+					SoundManager.DoPlaySound(SoundEvent.VO, VoiceOverPlayer.Yeah);
 				}
 			}
 			

@@ -30,7 +30,7 @@ public class FishBG : MonoBehaviour {
 			FishObjects[i].LoopDist = loopdist;
 			FishObjects[i].transform.parent = transform;
 			// For example, fish 3 of 6 gets spot 0.5 and lands between 0.5 and 0.6 of LoopDist.
-			FishObjects[i].GoToRandomSpot((float)i / (float)FishObjects.Count);
+			FishObjects[i].GoToRandomSpot((float)i / FishObjects.Count);
 		}
 
 		var temppos = transform.position;
@@ -54,7 +54,7 @@ public class FishBG : MonoBehaviour {
 		temppos.x = -Random.Range(0f, loopdist * 0.75f);
 		transform.position = temppos;
 		for (int i = 0; i < FishObjects.Count; i++) {
-			FishObjects[i].GoToRandomSpot((float)i / (float)FishObjects.Count);
+			FishObjects[i].GoToRandomSpot((float)i / FishObjects.Count);
 		}
 	}
 	private void OnDisable() {

@@ -256,7 +256,7 @@ using UnityEngine.UI;
 
             // Until the player has rated, the rate prompt replaces the restart once at least five
             // launches are recorded. NAG_LAST stores the launch count at which it was shown.
-            if (PlayerPrefs.GetInt("RATE_DONE", 0) == (int)0)
+            if (PlayerPrefs.GetInt("RATE_DONE", 0) == 0)
             {
 			
                 if (PlayerPrefs.GetInt("NUM_LAUNCHES", 0) >= 5)

@@ -307,7 +307,7 @@ public class PBSoomla : MonoBehaviour {
 				DisableAdverts();
 				GUISwitch.SetTotalMoney(GetTotalMoney());
 			} else {
-				SoundManager.DoPlaySound(SoundEvent.VO,8);
+				SoundManager.DoPlaySound(SoundEvent.VO,VoiceOverPlayer.Whoops);
 			}
 		}
 	}

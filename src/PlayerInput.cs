@@ -248,15 +248,15 @@ public class PlayerInput : MonoBehaviour {
 				//player is about to die
 				if(Random.value>.5f){
 					if(Random.value>.5f){
-						SoundManager.DoPlaySound(SoundEvent.VO, 100);
+						SoundManager.DoPlaySound(SoundEvent.VO, VoiceOverPlayer.HighPriority + VoiceOverPlayer.Gulp);
 					}else{
-						SoundManager.DoPlaySound(SoundEvent.VO, 103);
+						SoundManager.DoPlaySound(SoundEvent.VO, VoiceOverPlayer.HighPriority + VoiceOverPlayer.Scream);
 					}
 				}else{
 					if(Random.value>.5f){
-						SoundManager.DoPlaySound(SoundEvent.VO, 104);
+						SoundManager.DoPlaySound(SoundEvent.VO, VoiceOverPlayer.HighPriority + VoiceOverPlayer.UhOh);
 					}else{
-						SoundManager.DoPlaySound(SoundEvent.VO, 108);
+						SoundManager.DoPlaySound(SoundEvent.VO, VoiceOverPlayer.HighPriority + VoiceOverPlayer.Whoops);
 					}
 				}
 			}
@@ -266,12 +266,12 @@ public class PlayerInput : MonoBehaviour {
 			if(LastVel.y>0){
 				if(rigid.velocity.y<0 && Random.value>.9f){
 					if(BounceIsPerfect){
-						SoundManager.DoPlaySound(SoundEvent.VO,6);
+						SoundManager.DoPlaySound(SoundEvent.VO,VoiceOverPlayer.Woah);
 					}else{
 						if(Random.value>.5f){
-							SoundManager.DoPlaySound(SoundEvent.VO,5);
+							SoundManager.DoPlaySound(SoundEvent.VO,VoiceOverPlayer.Wahoo);
 						}else{
-							SoundManager.DoPlaySound(SoundEvent.VO,1);
+							SoundManager.DoPlaySound(SoundEvent.VO,VoiceOverPlayer.Laugh);
 						}
 					}
 				}
@@ -284,9 +284,9 @@ public class PlayerInput : MonoBehaviour {
 				if(rigid.velocity.y<0 && Random.value>.9f){
 					
 					if(Random.value>.5f){
-						SoundManager.DoPlaySound(SoundEvent.VO,5);
+						SoundManager.DoPlaySound(SoundEvent.VO,VoiceOverPlayer.Wahoo);
 					}else{
-						SoundManager.DoPlaySound(SoundEvent.VO,1);
+						SoundManager.DoPlaySound(SoundEvent.VO,VoiceOverPlayer.Laugh);
 					}
 					
 				}
@@ -690,15 +690,15 @@ public class PlayerInput : MonoBehaviour {
 	public void ReadyForSky(){
 		ThisAnimator.SetTrigger("GoToSky");
 		TrampSpawn.ChangeToFlying();
-		SetTransitioning(!true);
+		SetTransitioning(false);
 	}
 	public void ReadyFromSky(){
 		TrampSpawn.ChangeToTrampolines();
-		SetTransitioning(!true);
+		SetTransitioning(false);
 	}
 	public void ReadyForWater(){
 		TrampSpawn.ChangeToUnderWater();
-		SetTransitioning(!true);
+		SetTransitioning(false);
 	}
 	public void ReadyFromWater(){
 		TrampSpawn.ChangeToTrampolines();

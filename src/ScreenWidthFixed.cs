@@ -89,7 +89,7 @@ public class ScreenWidthFixed : MonoBehaviour {
 			
 			// In portrait this keeps the view 10 units wide, and the camera sits so the bottom
 			// edge is at y = 0.
-			cam.orthographicSize = 5f / ((float)Screen.width/(float)Screen.height);
+			cam.orthographicSize = 5f / ((float)Screen.width/Screen.height);
 			transform.position = new Vector3(5f,cam.orthographicSize,-10f);
 			CalculateTreeAspect();
 			break;
@@ -99,7 +99,7 @@ public class ScreenWidthFixed : MonoBehaviour {
 			cam.orthographicSize = 3f;
 			// The x offset equals the half-width of the view, so the left edge is at x = 0, and
 			// the bottom edge is at y = 20.
-			transform.position = new Vector3((3f / (float)Screen.height * (float)Screen.width), 20f + cam.orthographicSize,-10f);
+			transform.position = new Vector3(3f / Screen.height * Screen.width, 20f + cam.orthographicSize,-10f);
 			
 			break;
 		case GameState.Underwater:
@@ -109,8 +109,8 @@ public class ScreenWidthFixed : MonoBehaviour {
 			// With the Max, the camera x is either the half-width or 9.5 minus it. On narrow
 			// screens this puts the right edge at x = 9.5; on wide screens the left edge stays at
 			// 0.
-			float aspect = Mathf.Max(9.5f - (3f / (float)Screen.height * (float)Screen.width),
-			                         3f / (float)Screen.height * (float)Screen.width);
+			float aspect = Mathf.Max(9.5f - (3f / Screen.height * Screen.width),
+			                         3f / Screen.height * Screen.width);
 			transform.position = new Vector3(aspect, -20f + cam.orthographicSize,-10f);
 			break;
 		}

@@ -747,7 +747,7 @@ public class TrampolineSpawner : MonoBehaviour {
 				count++;
 				// Missiles spawn at the right screen edge: x = 5.5 times the aspect ratio, e.g.
 				// 5.5 × 16/9 ≈ 9.78.
-				GameObject newObj = Instantiate(MissilePrefab, new Vector3(5.5f * (float)Screen.width/(float)Screen.height, Random.Range(20f, 25f), 0f), Quaternion.identity) as GameObject ;
+				GameObject newObj = Instantiate(MissilePrefab, new Vector3(5.5f * Screen.width/Screen.height, Random.Range(20f, 25f), 0f), Quaternion.identity) as GameObject ;
 				newObj.GetComponent<DangerMissileController>().Player = PlayerTransform;
 				// Gaps shrink as count grows, towards 0.25 of the base; at count 15 the factor is
 				// 0.25 + e^-1 ≈ 0.62.
@@ -760,13 +760,13 @@ public class TrampolineSpawner : MonoBehaviour {
 				yield return new WaitForSeconds(0.5f); //make pre-attack special move possible
 				float pos = 20f + Random.Range(0.5f, 3f);
 
-				GameObject newObj1 = Instantiate(MissilePrefab, new Vector3(5.5f * (float)Screen.width/(float)Screen.height, pos, 0f), Quaternion.identity) as GameObject ;
+				GameObject newObj1 = Instantiate(MissilePrefab, new Vector3(5.5f * Screen.width/Screen.height, pos, 0f), Quaternion.identity) as GameObject ;
 				newObj1.GetComponent<DangerMissileController>().Player = PlayerTransform;
 				yield return new WaitForSeconds(0.25f);
-				GameObject newObj2 = Instantiate(MissilePrefab, new Vector3(5.5f * (float)Screen.width/(float)Screen.height, pos, 1), Quaternion.identity) as GameObject ;
+				GameObject newObj2 = Instantiate(MissilePrefab, new Vector3(5.5f * Screen.width/Screen.height, pos, 1), Quaternion.identity) as GameObject ;
 				newObj2.GetComponent<DangerMissileController>().Player = PlayerTransform;
 				yield return new WaitForSeconds(0.25f);
-				GameObject newObj3 = Instantiate(MissilePrefab, new Vector3(5.5f * (float)Screen.width/(float)Screen.height, pos + 2f, 0f), Quaternion.identity) as GameObject ;
+				GameObject newObj3 = Instantiate(MissilePrefab, new Vector3(5.5f * Screen.width/Screen.height, pos + 2f, 0f), Quaternion.identity) as GameObject ;
 				newObj3.GetComponent<DangerMissileController>().Player = PlayerTransform;
 				delay = Random.Range(4f, 5f)*(0.25f + Mathf.Exp(-count/15f));
 				yield return new WaitForSeconds(delay);

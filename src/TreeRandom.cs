@@ -72,7 +72,7 @@ public class TreeRandom : MonoBehaviour {
 	}
 	private void FixedUpdate () {
 		if (!isready && TrampolineSpawner.GameStarted) {
-			rigid.MovePosition((Vector2)rigid.position + TrampolineMoveLeft.Speed * Time.deltaTime);
+			rigid.MovePosition(rigid.position + TrampolineMoveLeft.Speed * Time.deltaTime);
 		}
 	}
 }

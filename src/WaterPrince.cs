@@ -66,7 +66,7 @@ public class WaterPrince : MonoBehaviour {
 			OxygenAmount = Mathf.Clamp(OxygenAmount - Time.deltaTime * oxyDecr, 0, 1);
 
 			SetSpeed(-TrampolineMoveLeft.Speed.x);
-			SetAnimSpeed((-TrampolineMoveLeft.Speed.x / 12.5f));
+			SetAnimSpeed(-TrampolineMoveLeft.Speed.x / 12.5f);
 
 			// Each target bobs on a sine of distance with amplitude 2 around y 1. The different
 			// phase offsets keep prince and horse out of step, and the lerp rate follows scroll
@@ -78,10 +78,10 @@ public class WaterPrince : MonoBehaviour {
 			{
 				// The drowning line plays once when less than 1.8 times the per-second drain is
 				// left, about 1.8 s before empty at the current rate. A bubble re-arms it.
-				if((OxygenAmount - (1.8f) * oxyDecr)< 0)
+				if((OxygenAmount - 1.8f * oxyDecr)< 0)
 				{
 					DrowningSound = true;
-					SoundManager.DoPlaySound(SoundEvent.VO, 110);
+					SoundManager.DoPlaySound(SoundEvent.VO, VoiceOverPlayer.HighPriority + VoiceOverPlayer.Drowning);
 				}
 			}
 		}
@@ -133,16 +133,16 @@ public class WaterPrince : MonoBehaviour {
 			{
 				if(Random.value > 0.5f)
 				{
-					SoundManager.DoPlaySound(SoundEvent.VO, 5);
+					SoundManager.DoPlaySound(SoundEvent.VO, VoiceOverPlayer.Wahoo);
 				}
 				else
 				{
-					SoundManager.DoPlaySound(SoundEvent.VO, 1);
+					SoundManager.DoPlaySound(SoundEvent.VO, VoiceOverPlayer.Laugh);
 				}
 			}
 			else
 			{
-				SoundManager.DoPlaySound(SoundEvent.VO, 9);
+				SoundManager.DoPlaySound(SoundEvent.VO, VoiceOverPlayer.WaterHorse);
 			}
 		}
 	}
